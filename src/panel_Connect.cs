@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class panel_Connect : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	}
+
+}
