@@ -88,6 +88,8 @@ public class VirtualDevice : Singleton<VirtualDevice>
     {
         Connect();
         setChannel2Enable(true);
+        // The byte count depends on the enabled channels, so it is worked out again now that ch2 is on.
+        setSamplingPeriod(samplingPeriodMs);
 
         // isTreadOn keeps repeated connect calls from starting a second read thread.
         if (!isTreadOn)

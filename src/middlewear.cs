@@ -648,5 +648,34 @@ public class middlewear : Singleton<middlewear> {
         // Enqueued after getStatus so the smoothed value includes this frame.
         rmsQueue_ch1.enqueue(rmsVolt_ch1);
         rmsQueue_ch2.enqueue(rmsVolt_ch2);
+
+        if (graphMake)
+        {
+            byte[] data_ch1 = null;
+            byte[] data_ch2 = null;
+            myFunctions.getDivdeDataAs2(data, ref data_ch1, ref data_ch2);
+            graphdata_ch1 = getChannelGraphData(data_ch1, presentmaxVolt_ch1, calebration1);
+            graphdata_ch2 = getChannelGraphData(data_ch2, presentmaxVolt_ch2, calebration2);
+        }
+    }
+
+    /// <summary>
+    /// 그래프에 찍을 점의 수.
+    /// </summary>
+    private int graphLength = 100;
+
+    /// <summary>
+    /// 한 채널의 데이터에서 getPresentPriod() ms 만큼을 그래프 데이터로 만듦. 직류 바이어스는 그 채널의 평균 코드.
+    /// </summary>
+    private float[] getChannelGraphData(byte[] channelData, float refMaxVolt, float calebVolt)
+    {
+        // getGraphDataFromIndex와 같이, 필요한 바이트 수를 채널 수로 나눈 것이 한 채널의 샘플 수.
+        int length = VirtualDevice.Instance.getRequiredBufferLength(getPresentPriod()) / VirtualDevice.Instance.getEnabledChanelCount();
+        float avrData = 0;
+        myFunctions.getDownScaledData(channelData, 1, ref avrData);
+
+        float maxVolt = 0;
+        float minVolt = 0;
+        return getGraphData(channelData, 0, length, graphLength, ref maxVolt, ref minVolt, refMaxVolt, avrData, calebVolt);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using UnityEngine;
 
@@ -10,20 +11,21 @@ public class Scene : IDisposable
     public static readonly string Folder = Path.Combine(Path.GetTempPath(), "program-tests-" + Guid.NewGuid().ToString("N"));
     public readonly string SignalFile = Path.Combine(Folder, "signal.txt");
 
-    /// <summary>Each line of the signal: "ch1 ch2" as ADC codes.</summary>
-    public Scene(params string[] signal)
+    /// <summary>Each line of the signal: "ch1 ch2" as ADC codes. Starts with no settings saved.</summary>
+    public Scene(params string[] signal) : this(false, signal)
+    {
+    }
+
+    /// <summary>With keepSettings, a new start that loads the settings saved before.</summary>
+    public Scene(bool keepSettings, params string[] signal)
     {
         Directory.CreateDirectory(Folder);
+        if (!keepSettings) File.Delete(Path.Combine(Folder, "PlayerPrefs.txt"));
         File.WriteAllLines(SignalFile, signal);
         Environment.SetEnvironmentVariable("OSCILLOSCOPE_SIGNAL", SignalFile);
         PlayerPrefs.path = Path.Combine(Folder, "PlayerPrefs.txt");
         Player.Build();
-    }
-
-    public static Scene WithNewSettings(params string[] signal)
-    {
-        File.Delete(Path.Combine(Folder, "PlayerPrefs.txt"));
-        return new Scene(signal);
+        PlayerLoop.Frame();
     }
 
     public string Do(params string[] commands)
@@ -37,9 +39,25 @@ public class Scene : IDisposable
         return shown;
     }
 
-    public T Get<T>(string name) where T : Component
+    /// <summary>Runs the program as the README starts it, types the commands and quit; returns what it printed.</summary>
+    public string Run(params string[] commands)
     {
-        return Player.Find(name).GetComponent<T>();
+        ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(Player).Assembly.Location + "\"");
+        start.UseShellExecute = false;
+        start.RedirectStandardInput = true;
+        start.RedirectStandardOutput = true;
+        start.WorkingDirectory = Folder;
+        using (Process program = Process.Start(start))
+        {
+            foreach (string command in commands) program.StandardInput.WriteLine(command);
+            program.StandardInput.WriteLine("click exitManager quit");
+            System.Threading.Tasks.Task<string> shown = program.StandardOutput.ReadToEndAsync();
+            bool ended = program.WaitForExit(20000);
+            if (!ended) program.Kill();
+            Xunit.Assert.True(ended, "the program did not end");
+            Xunit.Assert.Equal(0, program.ExitCode);
+            return shown.Result;
+        }
     }
 
     public void Dispose()

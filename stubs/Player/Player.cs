@@ -35,14 +35,14 @@ public static class Player
 
         while (!PlayerLoop.quitting)
         {
+            PlayerLoop.Frame();
+            Thread.Sleep(16);
             string line;
             if (typed.TryDequeue(out line))
             {
                 if (line == null) Application.Quit();
                 else Console.Write(Command(line));
             }
-            PlayerLoop.Frame();
-            Thread.Sleep(16);
         }
         return 0;
     }
