@@ -21,11 +21,24 @@ public class Scene : IDisposable
     {
         Directory.CreateDirectory(Folder);
         if (!keepSettings) File.Delete(Path.Combine(Folder, "PlayerPrefs.txt"));
-        File.WriteAllLines(SignalFile, signal);
+        File.Delete(SignalFile);
+        File.Delete(SignalFile + ".off");
         Environment.SetEnvironmentVariable("OSCILLOSCOPE_SIGNAL", SignalFile);
         PlayerPrefs.path = Path.Combine(Folder, "PlayerPrefs.txt");
         Player.Build();
-        PlayerLoop.Frame();
+        PlayerLoop.Frame(); // the first poll finds the device unplugged, as at a real start
+        File.WriteAllLines(SignalFile, signal);
+    }
+
+    /// <summary>Renaming the signal file unplugs the device; naming it back plugs it in.</summary>
+    public void Unplug()
+    {
+        File.Move(SignalFile, SignalFile + ".off");
+    }
+
+    public void PlugIn()
+    {
+        File.Move(SignalFile + ".off", SignalFile);
     }
 
     public string Do(params string[] commands)

@@ -112,13 +112,13 @@ public class StartTests
             int connected = 0, disconnected = 0;
             scene.Do("click VirtualDevice connect", "wait 0.2");
             connectionChecker.Instance.addOnDisconnected(state => { if (state) connected++; else disconnected++; });
-            File.Move(scene.SignalFile, scene.SignalFile + ".off");
+            scene.Unplug();
             scene.Do("wait 0.35");
             Assert.True(Player.Find("panel_Connect").activeSelf);
             Assert.False(panel_Graph.Instance.isDraw);
             Assert.Equal(new[] { 0, 1 }, new[] { connected, disconnected });
 
-            File.Move(scene.SignalFile + ".off", scene.SignalFile);
+            scene.PlugIn();
             scene.Do("wait 0.35");
             Assert.False(Player.Find("panel_Connect").activeSelf);
             Assert.True(panel_Graph.Instance.isDraw);
