@@ -134,6 +134,10 @@ public class panel_Graph : Singleton<panel_Graph> {
 		if(!isDraw)
 			return;
 		
+		highSideVoltage = Singleton<middlewear>.Instance.getScaledRmsVolt_ch1();
+		lowSideVoltage = Singleton<middlewear>.Instance.getScaledRmsVolt_ch2();
+		liact = Singleton<middlewear>.Instance.getScaledLiact_ch1();
+		
 		float ee1 = Singleton<middlewear>.Instance.freq_ch1;
 		float ee2	= Singleton<middlewear>.Instance.freq_ch2;
 		float o1 = Singleton<middlewear>.Instance.rmsVolt_ch1;

@@ -59,7 +59,11 @@ public class Scene : IDisposable
         start.UseShellExecute = false;
         start.RedirectStandardInput = true;
         start.RedirectStandardOutput = true;
+        start.StandardOutputEncoding = System.Text.Encoding.UTF8;
         start.WorkingDirectory = Folder;
+        start.EnvironmentVariables["LANG"] = "C.UTF-8";
+        start.EnvironmentVariables["MONO_IOMAP"] = "all";
+        File.Copy(Path.Combine(Path.GetDirectoryName(typeof(Player).Assembly.Location), "reportmaker.jar"), Path.Combine(Folder, "reportmaker.jar"), true);
         using (Process program = Process.Start(start))
         {
             foreach (string command in commands) program.StandardInput.WriteLine(command);
