@@ -6,13 +6,10 @@ using Xunit;
 
 public class ReportTests
 {
-    // ch1 swings ±20 codes (1.536 V RMS) and ch2 ±10 codes (0.768 V RMS) around 128.
-    static readonly string[] signal = { "148 138", "108 118" };
-
     [Fact]
     public void ReportWhileMeasuringAsksToStopFirstAndHidesTheLinesUntilThePopupCloses()
     {
-        using (Scene scene = new Scene(signal))
+        using (Scene scene = new Scene(Scene.SquareWave))
         {
             scene.Do("click VirtualDevice connect", "wait 0.3", "click panel_parent openReportPanel");
             Assert.True(Player.Find("panel_popup").activeSelf);
@@ -27,7 +24,7 @@ public class ReportTests
     [Fact]
     public void ReportPanelShowsTheLastMeasuredValuesAndTheCapture()
     {
-        using (Scene scene = new Scene(signal))
+        using (Scene scene = new Scene(Scene.SquareWave))
         {
             scene.Do("click VirtualDevice connect", "click middlewear setScaleNow1 1000", "click middlewear setScaleNow2 100", "wait 0.3",
                 "click panel_Graph StopDrawGraph", "click middlewear setScaleNow1 1", "click panel_parent openReportPanel", "wait 0.1");
@@ -47,7 +44,7 @@ public class ReportTests
     [Fact]
     public void MakeReportWithoutAFolderAsksForOne()
     {
-        using (Scene scene = new Scene(signal))
+        using (Scene scene = new Scene(Scene.SquareWave))
         {
             scene.Do("click VirtualDevice connect", "wait 0.2", "click panel_Graph StopDrawGraph", "click panel_parent openReportPanel", "wait 0.1", "click panel_reportMaker makeReport");
             Assert.True(Player.Find("panel_popup").activeSelf);
@@ -59,7 +56,7 @@ public class ReportTests
     [Fact]
     public void MakeReportSavesTheGraphAndRunsReportmaker()
     {
-        using (Scene scene = new Scene(signal))
+        using (Scene scene = new Scene(Scene.SquareWave))
         {
             string folder = Path.Combine(Scene.Folder, "a folder for the transformer reports");
             if (Directory.Exists(folder)) Directory.Delete(folder, true);

@@ -9,6 +9,9 @@ using UnityEngine;
 public class Scene : IDisposable
 {
     public static readonly string Folder = Path.Combine(Path.GetTempPath(), "program-tests-" + Guid.NewGuid().ToString("N"));
+    /// <summary>ch1 swings ±20 codes (±1.536 V) and ch2 ±10 codes (±0.768 V) around 128.</summary>
+    public static readonly string[] SquareWave = { "148 138", "108 118" };
+
     public readonly string SignalFile = Path.Combine(Folder, "signal.txt");
 
     /// <summary>Each line of the signal: "ch1 ch2" as ADC codes. Starts with no settings saved.</summary>

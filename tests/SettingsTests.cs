@@ -3,13 +3,10 @@ using Xunit;
 
 public class SettingsTests
 {
-    // ch1 swings ±20 codes (1.536 V RMS) and ch2 ±10 codes (0.768 V RMS) around 128.
-    static readonly string[] signal = { "148 138", "108 118" };
-
     [Fact]
     public void ScaleIsTypedOnTheNumberPadAndSet()
     {
-        using (Scene scene = new Scene(signal))
+        using (Scene scene = new Scene(Scene.SquareWave))
         {
             scene.Do("click VirtualDevice connect", "click panel_currentState openAdjust", "click panel_adjust.input_Scale_ch1 selected",
                 "click numberpad num1", "click numberpad num0", "click numberpad num0", "click numberpad num5", "click numberpad backspace", "click numberpad num0",
@@ -31,7 +28,7 @@ public class SettingsTests
     [Fact]
     public void LiactStartAndStepAreTypedAndSet()
     {
-        using (Scene scene = new Scene(signal))
+        using (Scene scene = new Scene(Scene.SquareWave))
         {
             scene.Do("click VirtualDevice connect", "click panel_currentState openAdjustLiact",
                 "click adjust_liact.label_ch1Start selected", "click numberpad num5",
@@ -47,7 +44,7 @@ public class SettingsTests
     [Fact]
     public void InfoTableAndPopupOpenAndClose()
     {
-        using (Scene scene = new Scene(signal))
+        using (Scene scene = new Scene(Scene.SquareWave))
         {
             scene.Do("click panel_infotable open", "click panel_popup setText hello", "click panel_popup open");
             Assert.True(Player.Find("panel_infotable").activeSelf);
@@ -61,14 +58,14 @@ public class SettingsTests
     [Fact]
     public void SettingsComeBackAfterANewStart()
     {
-        using (Scene scene = new Scene(signal))
+        using (Scene scene = new Scene(Scene.SquareWave))
         {
             scene.Do("click middlewear setScaleNow1 1000", "click middlewear setScaleNow2 50", "click middlewear caleb1Up", "click middlewear caleb2Down");
             middlewear.Instance.setLiactStep_ch1(5, 2);
             middlewear.Instance.setLiactStep_ch2(7, 3);
             PlayerPrefs.SetString("folderPath", "/reports");
         }
-        using (Scene scene = new Scene(true, signal))
+        using (Scene scene = new Scene(true, Scene.SquareWave))
         {
             middlewear m = middlewear.Instance;
             Assert.Equal(new[] { 1000f, 50f, 5f, 2f, 7f, 3f }, new[] { m.scaleValue1, m.scaleValue2, m.liact_Start_ch1, m.liact_Step_ch1, m.liact_Start_ch2, m.liact_Step_ch2 });

@@ -4,13 +4,10 @@ using Xunit;
 
 public class StartTests
 {
-    // ch1 swings ±20 codes (±1.536 V) and ch2 ±10 codes (±0.768 V) around 128.
-    static readonly string[] signal = { "148 138", "108 118" };
-
     [Fact]
     public void StartShowsTheConnectionPanelUntilTheDeviceIsConnected()
     {
-        using (Scene scene = new Scene(signal))
+        using (Scene scene = new Scene(Scene.SquareWave))
         {
             string shown = scene.Run("wait 0.2", "show");
             Assert.Contains("panel_Connect: active", shown);
@@ -22,7 +19,7 @@ public class StartTests
     [Fact]
     public void ConnectHidesTheConnectionPanelAndStartsDrawingAndQuitEndsTheProgram()
     {
-        using (Scene scene = new Scene(signal))
+        using (Scene scene = new Scene(Scene.SquareWave))
         {
             string shown = scene.Run("click VirtualDevice connect", "wait 0.3", "show");
             Assert.Contains("panel_Connect: hidden", shown);
@@ -33,7 +30,7 @@ public class StartTests
     [Fact]
     public void LiveReadoutShowsScaledValuesRatioAndErrorBar()
     {
-        using (Scene scene = new Scene(signal))
+        using (Scene scene = new Scene(Scene.SquareWave))
         {
             scene.Do("click VirtualDevice connect", "click middlewear setScaleNow1 1000", "click middlewear setScaleNow2 200", "wait 0.4");
             panel_currentState state = panel_currentState.Instance;
@@ -49,7 +46,7 @@ public class StartTests
     [Fact]
     public void ReadoutRulesZeroSmallValuesAndColourTheErrorBar()
     {
-        using (Scene scene = new Scene(signal))
+        using (Scene scene = new Scene(Scene.SquareWave))
         {
             scene.Do("click VirtualDevice connect", "wait 0.3");
             panel_currentState state = panel_currentState.Instance;
@@ -72,7 +69,7 @@ public class StartTests
     [Fact]
     public void LiactModeUpdatesTheLiactLabelsAndVoltModeTheVoltLabels()
     {
-        using (Scene scene = new Scene(signal))
+        using (Scene scene = new Scene(Scene.SquareWave))
         {
             scene.Do("click VirtualDevice connect", "click middlewear setScaleNow1 1000", "wait 0.3", "click panel_currentState setLiactMode");
             panel_currentState state = panel_currentState.Instance;
@@ -93,7 +90,7 @@ public class StartTests
     [Fact]
     public void PauseFreezesTheReadingsAndResumeBringsThemBack()
     {
-        using (Scene scene = new Scene(signal))
+        using (Scene scene = new Scene(Scene.SquareWave))
         {
             scene.Do("click VirtualDevice connect", "wait 0.3", "click middlewear pauseReadDate", "wait 0.1");
             File.WriteAllLines(scene.SignalFile, new[] { "138 138", "118 118" });
@@ -107,7 +104,7 @@ public class StartTests
     [Fact]
     public void UnplugShowsTheConnectionPanelAndStopsTheGraphOncePerChange()
     {
-        using (Scene scene = new Scene(signal))
+        using (Scene scene = new Scene(Scene.SquareWave))
         {
             int connected = 0, disconnected = 0;
             scene.Do("click VirtualDevice connect", "wait 0.2");
