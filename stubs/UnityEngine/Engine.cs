@@ -30,7 +30,6 @@ namespace UnityEngine
         internal GameObject owner;
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return gameObject.transform; } }
-        public string name { get { return gameObject.name; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
     }
 
