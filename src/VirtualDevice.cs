@@ -51,7 +51,7 @@ public class VirtualDevice : Singleton<VirtualDevice>
     /// </summary>
     private ConcurrentStack<byte[]> stack_data = new ConcurrentStack<byte[]>();
 
-    private bool isTreadOn = false;
+    private volatile bool isTreadOn = false;
 
     /// <summary>
     /// Holds 10000 only until setSamplingPeriod replaces it with the byte count the driver reports.
@@ -190,8 +190,8 @@ public class VirtualDevice : Singleton<VirtualDevice>
                 /* 샘플링 주기에 따른 데이타 크기는 필요에 따라 동적으로 바뀜에 주의. (200 고정 아님 ) */
                 data = new byte[dataLength];
                 // A fresh array each pass means a buffer already pushed is never overwritten by a
-                // later read.
-                _ReadData(data, dataLength);
+                // later read, and the read asks for no more than this array holds.
+                _ReadData(data, data.Length);
 
                 stack_data.push(data);
             }

@@ -177,7 +177,7 @@ public static class myFunctions
 
 		int lastSign = 0;
 
-		for(int i = 600; i < origin.Length -600; i++)
+		for(int i = 1000; i < origin.Length -1000; i++)
 		{
 
 			bool sign = getSign(origin[i]-t);
@@ -360,10 +360,13 @@ public static class myFunctions
 				accOfRange += data;
 				if(data==0.0f)
 					wrongDataCount++;
-				else if(data > maxData)
-					maxData = data; 
-				else if(data < minData)
-					minData = data; 
+				else
+				{
+					if(data > maxData)
+						maxData = data; 
+					if(data < minData)
+						minData = data; 
+				}
 				
 			}
 			

@@ -29,6 +29,7 @@ public class numberpad : Singleton<numberpad> {
 	}
 	public void close()
 	{
+		OnSelectedInput();
 		str = string.Empty;
 		this.gameObject.SetActive(false);
 	}

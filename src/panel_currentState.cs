@@ -34,7 +34,7 @@ public class panel_currentState : Singleton<panel_currentState> {
 	{
 		while(true)
 		{
-			if(pause) yield return null;
+			if(pause) { yield return null; continue; }
 			
 			
 		if(isVoltmode)
@@ -133,6 +133,7 @@ public class panel_currentState : Singleton<panel_currentState> {
 	
 	// Update is called once per frame
 	void Update () {
+		if(pause) return;
 		
 		if(isVoltmode)
 		{

@@ -34,13 +34,15 @@ public class panel_parent : MonoBehaviour {
 		float lowVolt =  Singleton<panel_Graph>.Instance.lowSideVoltage;
 		float liact = Singleton<panel_Graph>.Instance.liact;
 		
-		float ratio = highVolt/ lowVolt;
+		float ratio = 0;
+		if(lowVolt != 0)
+			ratio = highVolt/ lowVolt;
 		
 		Singleton<VectorLine>.Instance.drawLines = false;
 		
 		
 		Singleton<panel_reportMaker>.Instance.gameObject.SetActive(true);
-		Singleton<panel_reportMaker>.Instance.renewUI(highVolt,lowVolt, liact, "1:"+ratio.ToString("N1"),"문제없음",capture);
+		Singleton<panel_reportMaker>.Instance.renewUI(highVolt,lowVolt, liact, ratio.ToString("N1")+":1","문제없음",capture);
 		
 		
 	}

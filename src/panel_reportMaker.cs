@@ -88,7 +88,7 @@ public class panel_reportMaker : Singleton<panel_reportMaker> {
 		StartInfo.FileName = "java";
 		
 		string nowTimestr,fullpath;
-		nowTimestr = System.DateTime.Now.ToString("yyyyMMdd_hh_mm_ss");
+		nowTimestr = System.DateTime.Now.ToString("yyyyMMdd_HH_mm_ss");
 		
 		fullpath = savefolder + "\\"+nowTimestr;
 
@@ -108,7 +108,7 @@ public class panel_reportMaker : Singleton<panel_reportMaker> {
         StartInfo.CreateNoWindow = true;
         StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
         StartInfo.UseShellExecute = false;
-        System.Diagnostics.Process.Start(StartInfo);
+        System.Diagnostics.Process.Start(StartInfo).Dispose();
 		
 		Singleton<panel_popup>.Instance.open(OnPopupClosed_saveComplte);
 		Singleton<panel_popup>.Instance.setText(nowTimestr + "으로 저장되었습니다");

@@ -21,6 +21,18 @@ public class MeasurementTests
     }
 
     [Fact]
+    public void CycleIsFoundWithCrossingsNearTheBufferEnds()
+    {
+        // a square wave of 400 samples, ±60 codes around 128, crossing all along the buffer
+        byte[] wave = new byte[4000];
+        for (int i = 0; i < wave.Length; i++) wave[i] = (byte)(i / 200 % 2 == 0 ? 188 : 68);
+        int start = 0, end = 0;
+        myFunctions.findStartPosEndPos_ofFrequency2(wave, ref start, ref end, 188, 68, 128);
+        Assert.Equal(1200, start);
+        Assert.Equal(1600, end);
+    }
+
+    [Fact]
     public void ReadingsAreRmsMaxAndMinOfTheAcPart()
     {
         // ch1 swings ±10 codes around 128 and ch2 ±20 codes around 150, each with a zero between.

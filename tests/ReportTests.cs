@@ -34,7 +34,7 @@ public class ReportTests
             Assert.Equal(1536f.ToString("N2"), report.label_highVolt.text);
             Assert.Equal(76.8f.ToString("N2"), report.label_lowVolt.text);
             Assert.Equal(1.536f.ToString("N2"), report.label_liactance.text);
-            Assert.Equal("1:" + 20f.ToString("N1"), report.label_ratio.text);
+            Assert.Equal(20f.ToString("N1") + ":1", report.label_ratio.text); // high:low, as on the live panel
             Assert.Equal("문제없음", report.label_result.text);
             Assert.Equal(new[] { Screen.width, Screen.height }, new[] { report.texture_graph.mainTexture.width, report.texture_graph.mainTexture.height });
             Assert.False(VectorLine.Instance.drawLines);

@@ -19,6 +19,8 @@ public class SettingsTests
 
             scene.Do("click panel_adjust.input_Scale_ch2 selected", "click panel_adjust.input_Scale_ch1 selected");
             Assert.Equal("1000", numberpad.Instance.str);
+            scene.Do("click numberpad backspace", "click numberpad close", "click panel_adjust setCh1Scale");
+            Assert.Equal(100f, middlewear.Instance.scaleValue1); // the typed value outlives the pad
             scene.Do("click panel_adjust close");
             Assert.False(Player.Find("panel_adjust").activeSelf);
             Assert.False(Player.Find("numberpad").activeSelf);
