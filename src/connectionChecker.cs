@@ -12,14 +12,14 @@ public class connectionChecker : Singleton<connectionChecker>
 
     public delegate void callbackBool(bool state);
 
-    ArrayList onConntectionStateChangedList = new ArrayList();
+    ArrayList onConnectionStateChangedList = new ArrayList();
 
     /// <summary>
     /// Together these flags make each state change notify once. Both start false, so the first poll
     /// always fires.
     /// </summary>
-    private bool disconnectedTrigged = false;
-    private bool connectedTrigged = false;
+    private bool disconnectedTriggered = false;
+    private bool connectedTriggered = false;
 
     // Use this for initialization
     void Start()
@@ -36,31 +36,31 @@ public class connectionChecker : Singleton<connectionChecker>
             if (false == isconnected)
             {
 
-                if (false == disconnectedTrigged)
+                if (false == disconnectedTriggered)
                 {
                     panel_connection.SetActive(true);
 
                     // Registered callbacks get false here and true on reconnect.
-                    foreach(callbackBool cb in onConntectionStateChangedList)
+                    foreach(callbackBool cb in onConnectionStateChangedList)
                     {
                         cb(false);
                     }
 
-                    disconnectedTrigged = true;
-                    connectedTrigged = false;
+                    disconnectedTriggered = true;
+                    connectedTriggered = false;
                 }
             }
 
-            else if (false == connectedTrigged)
+            else if (false == connectedTriggered)
             {
                 panel_connection.SetActive(false);
 
-                foreach (callbackBool cb in onConntectionStateChangedList)
+                foreach (callbackBool cb in onConnectionStateChangedList)
                 {
                     cb(true);
                 }
-                disconnectedTrigged = false;
-                connectedTrigged = true;
+                disconnectedTriggered = false;
+                connectedTriggered = true;
             }
 
 
@@ -73,9 +73,9 @@ public class connectionChecker : Singleton<connectionChecker>
     /// Callbacks added here run on both transitions with the new state. There is no duplicate
     /// check, so adding one twice calls it twice.
     /// </summary>
-    public void addOnDisconnected(callbackBool callback)
+    public void addOnConnectionStateChanged(callbackBool callback)
     {
-        onConntectionStateChangedList.Add(callback);
+        onConnectionStateChangedList.Add(callback);
     }
 
 }

@@ -89,7 +89,7 @@ public class panel_Graph : Singleton<panel_Graph> {
 		setMaxVolt_ch1();
 		setMaxVolt_ch2();
 		setPresentPriod();
-		Singleton<connectionChecker>.Instance.addOnDisconnected(OnDeviceConnectedStateChanged);
+		Singleton<connectionChecker>.Instance.addOnConnectionStateChanged(OnDeviceConnectedStateChanged);
 	}
 	
 	

@@ -108,7 +108,7 @@ public class StartTests
         {
             int connected = 0, disconnected = 0;
             scene.Do("click VirtualDevice connect", "wait 0.2");
-            connectionChecker.Instance.addOnDisconnected(state => { if (state) connected++; else disconnected++; });
+            connectionChecker.Instance.addOnConnectionStateChanged(state => { if (state) connected++; else disconnected++; });
             scene.Unplug();
             scene.Do("wait 0.35");
             Assert.True(Player.Find("panel_Connect").activeSelf);
