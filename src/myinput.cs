@@ -6,7 +6,7 @@ public class myinput : MonoBehaviour {
 	public bool focused = false;
 	// Use this for initialization
 	void Start () {
-		Singleton<numberpad>.Instance.assginInput(this);
+		Singleton<numberpad>.Instance.assignInput(this);
 	}
 	
 	public void selected()

@@ -8,9 +8,9 @@ public class numberpad : Singleton<numberpad> {
 	public string str = string.Empty;
 	
 	
-	public void assginInput(myinput input)
+	public void assignInput(myinput input)
 	{
-		inputlist.Add(input);//assgin input
+		inputlist.Add(input);
 	}
 	
 	public void OnSelectedInput()

@@ -26,7 +26,7 @@ public class panel_reportMaker : Singleton<panel_reportMaker> {
 		
 		if(savefolder != string.Empty)
 		{
-			OnSaveFolerSelected(savefolder);
+			OnSaveFolderSelected(savefolder);
 		}
 	}
 	
@@ -48,11 +48,11 @@ public class panel_reportMaker : Singleton<panel_reportMaker> {
 	public void OpenDialog_SelectionFolderPathToSave()
 	{
 		
-		Singleton<FileDialog>.Instance.openDialogFolder(OnSaveFolerSelected);
+		Singleton<FileDialog>.Instance.openDialogFolder(OnSaveFolderSelected);
 	}
 	 
 	
-	 void OnSaveFolerSelected(string path)
+	 void OnSaveFolderSelected(string path)
 	{
 		
 		PlayerPrefs.SetString("folderPath",path);
@@ -84,8 +84,8 @@ public class panel_reportMaker : Singleton<panel_reportMaker> {
 		myFunctions.saveTexture_As_PngFile((Texture2D)texture_graph.mainTexture, savefilePath);
 		
 		
-		System.Diagnostics.ProcessStartInfo StartInfo = new System.Diagnostics.ProcessStartInfo();
-		StartInfo.FileName = "java";
+		System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo();
+		startInfo.FileName = "java";
 		
 		string nowTimestr,fullpath;
 		nowTimestr = System.DateTime.Now.ToString("yyyyMMdd_HH_mm_ss");
@@ -93,36 +93,36 @@ public class panel_reportMaker : Singleton<panel_reportMaker> {
 		fullpath = savefolder + "\\"+nowTimestr;
 
 
-		StartInfo.Arguments = " -jar reportmaker.jar ";
-		StartInfo.Arguments+= cov(fullpath)
+		startInfo.Arguments = " -jar reportmaker.jar ";
+		startInfo.Arguments+= quote(fullpath)
 		
-			+ " "+cov(label_date.text)
-			+ " "+cov("변압기번호")
-			+" "+cov(label_highVolt.text)
-			+" "+cov(label_lowVolt.text)
-			+" "+cov(label_ratio.text)
-			+" "+cov(label_result.text)
-			+" "+cov(label_liactance.text)
-			+" "+cov(savefilePath);
+			+ " "+quote(label_date.text)
+			+ " "+quote("변압기번호")
+			+" "+quote(label_highVolt.text)
+			+" "+quote(label_lowVolt.text)
+			+" "+quote(label_ratio.text)
+			+" "+quote(label_result.text)
+			+" "+quote(label_liactance.text)
+			+" "+quote(savefilePath);
 		
-        StartInfo.CreateNoWindow = true;
-        StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
-        StartInfo.UseShellExecute = false;
-        System.Diagnostics.Process.Start(StartInfo).Dispose();
+        startInfo.CreateNoWindow = true;
+        startInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
+        startInfo.UseShellExecute = false;
+        System.Diagnostics.Process.Start(startInfo).Dispose();
 		
-		Singleton<panel_popup>.Instance.open(OnPopupClosed_saveComplte);
+		Singleton<panel_popup>.Instance.open(OnPopupClosed_saveComplete);
 		Singleton<panel_popup>.Instance.setText(nowTimestr + "으로 저장되었습니다");
 		
 		
 		close();
 	}
 	
-	void OnPopupClosed_saveComplte()
+	void OnPopupClosed_saveComplete()
 	{
 		close();
 	}
 
-	string cov(string str)
+	string quote(string str)
 	{
 		return "\"" + (str ?? string.Empty).Replace("\"", "\\\"") +"\"";
 	}
