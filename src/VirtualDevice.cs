@@ -4,7 +4,6 @@ using System;
 
 using System.Runtime.InteropServices;
 
-using System.Windows.Forms;
 using mystack;
 
 /// <summary>
@@ -51,7 +50,7 @@ public class VirtualDevice : Singleton<VirtualDevice>
     /// </summary>
     private ConcurrentStack<byte[]> stack_data = new ConcurrentStack<byte[]>();
 
-    private volatile bool isTreadOn = false;
+    private volatile bool isThreadOn = false;
 
     /// <summary>
     /// Holds 10000 only until setSamplingPeriod replaces it with the byte count the driver reports.
@@ -68,7 +67,7 @@ public class VirtualDevice : Singleton<VirtualDevice>
         return isConnected();
     }
 
-    public int getEnabledChanelCount()
+    public int getEnabledChannelCount()
     {
         return getEnabledChanelNumber();
     }
@@ -91,8 +90,8 @@ public class VirtualDevice : Singleton<VirtualDevice>
         // The byte count depends on the enabled channels, so it is worked out again now that ch2 is on.
         setSamplingPeriod(samplingPeriodMs);
 
-        // isTreadOn keeps repeated connect calls from starting a second read thread.
-        if (!isTreadOn)
+        // isThreadOn keeps repeated connect calls from starting a second read thread.
+        if (!isThreadOn)
         {
             Start_readData();
         }
@@ -121,10 +120,8 @@ public class VirtualDevice : Singleton<VirtualDevice>
 
     private void Start_readData()
     {
-        isTreadOn = true;
-        System.Threading.ThreadStart ts = new System.Threading.ThreadStart(this.thread_readDataLoop);
-        Thread t = new Thread(ts);
-        t.Start();
+        isThreadOn = true;
+        new Thread(thread_readDataLoop).Start();
     }
 
     /// <summary>
@@ -166,11 +163,7 @@ public class VirtualDevice : Singleton<VirtualDevice>
     {
         isPauseReadData = false;
         // Restarts the device only when no read thread is running.
-        if (isTreadOn == true)
-        {
-            ;
-        }
-        else
+        if (!isThreadOn)
         {
             connect();
         }
@@ -180,15 +173,13 @@ public class VirtualDevice : Singleton<VirtualDevice>
     /// </summary>
     private void thread_readDataLoop()
     {
-        // Runs until OnApplicationQuit clears isTreadOn. While paused, nothing is read or pushed.
-        while (true == isTreadOn)
+        // Runs until OnApplicationQuit clears isThreadOn. While paused, nothing is read or pushed.
+        while (true == isThreadOn)
         {
             if (false == isPauseReadData)
             {
-                byte[] data = null;
-
                 /* 샘플링 주기에 따른 데이타 크기는 필요에 따라 동적으로 바뀜에 주의. (200 고정 아님 ) */
-                data = new byte[dataLength];
+                byte[] data = new byte[dataLength];
                 // A fresh array each pass means a buffer already pushed is never overwritten by a
                 // later read, and the read asks for no more than this array holds.
                 _ReadData(data, data.Length);
@@ -212,7 +203,7 @@ public class VirtualDevice : Singleton<VirtualDevice>
         }
 
         //Pin the buffer and get back buffer address         
-        System.Runtime.InteropServices.GCHandle pinnedBuffer = System.Runtime.InteropServices.GCHandle.Alloc(byteArray, System.Runtime.InteropServices.GCHandleType.Pinned); //Pinned prevent it to be moved or disposed by garbage collector
+        GCHandle pinnedBuffer = GCHandle.Alloc(byteArray, GCHandleType.Pinned); //Pinned prevent it to be moved or disposed by garbage collector
         // The buffer must stay pinned for the whole native call, or the collector could move it
         // mid-write.
         bool ret = ReadData(pinnedBuffer.AddrOfPinnedObject(), length);
@@ -229,6 +220,6 @@ public class VirtualDevice : Singleton<VirtualDevice>
     private void OnApplicationQuit()
     {
         // The read loop stops after finishing its current pass.
-        isTreadOn = false;
+        isThreadOn = false;
     }
 }

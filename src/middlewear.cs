@@ -301,7 +301,7 @@ public class middlewear : Singleton<middlewear> {
 
         // Per-channel length is the required bytes divided by the channel count, so 2000 bytes
         // over 2 channels gives 1000. A zero count throws DivideByZeroException.
-        int Length = VirtualDevice.Instance.getRequiredBufferLength(ms) / VirtualDevice.Instance.getEnabledChanelCount();
+        int Length = VirtualDevice.Instance.getRequiredBufferLength(ms) / VirtualDevice.Instance.getEnabledChannelCount();
 
         if (originData.Length < Length)
         {
@@ -670,7 +670,7 @@ public class middlewear : Singleton<middlewear> {
     private float[] getChannelGraphData(byte[] channelData, float refMaxVolt, float calebVolt)
     {
         // getGraphDataFromIndex와 같이, 필요한 바이트 수를 채널 수로 나눈 것이 한 채널의 샘플 수.
-        int length = VirtualDevice.Instance.getRequiredBufferLength(getPresentPriod()) / VirtualDevice.Instance.getEnabledChanelCount();
+        int length = VirtualDevice.Instance.getRequiredBufferLength(getPresentPriod()) / VirtualDevice.Instance.getEnabledChannelCount();
         float avrData = 0;
         myFunctions.getDownScaledData(channelData, 1, ref avrData);
 
