@@ -27,7 +27,6 @@ public static class myFunctions
 		
 		byte fromval, toval;
 		
-		bool cyclefinded = false;
 		
 		for(int i = (int)(origin.Length*0.5) - 2; i > 1 ; i--)
 		{
@@ -65,11 +64,9 @@ public static class myFunctions
 		
 		
 		System.GC.Collect ();
-		int amp = (int)((max - min)*0.5f);
 
 		byte[] origin = originData;
 		
-		byte fromval, toval;
 		byte t = (byte)avr;
 		
 		
@@ -164,18 +161,14 @@ public static class myFunctions
 		
 		
 		System.GC.Collect ();
-		int amp = (int)((max - min)*0.5f);
 		
 		byte[] origin = originData;
 		
-		byte fromval, toval;
 		byte t = (byte)avr;
 
 
-		int loopLen = 50;
-		List<int> possiableStartPosites = new List<int>();
+		List<int> possibleStartPositions = new List<int>();
 
-		int lastSign = 0;
 
 		for(int i = 1000; i < origin.Length -1000; i++)
 		{
@@ -198,7 +191,7 @@ public static class myFunctions
 				}
 
 				if(accSameDir_aft >0 && accSameDir_bef< 0 && accSameDir_aft+ accSameDir_bef < 100)
-					possiableStartPosites.Add(i+1);
+					possibleStartPositions.Add(i+1);
 
 			
 			
@@ -210,23 +203,23 @@ public static class myFunctions
 		}
 	
 
-		Debug.Log(possiableStartPosites.Count);
+		Debug.Log(possibleStartPositions.Count);
 		float averageDist = 0;
 
 
 
-		for(int i = 0; i < possiableStartPosites.Count-1;i++)
+		for(int i = 0; i < possibleStartPositions.Count-1;i++)
 		{
-			float dist = Mathf.Abs(possiableStartPosites[i+1] - possiableStartPosites[i]);
+			float dist = Mathf.Abs(possibleStartPositions[i+1] - possibleStartPositions[i]);
 			averageDist += dist;
 		}
-		averageDist /= possiableStartPosites.Count-1;
+		averageDist /= possibleStartPositions.Count-1;
 
 		int minDistIndex = 0;
 		float minValue = 999999999;
-		for(int i = 0; i < possiableStartPosites.Count-1;i++)
+		for(int i = 0; i < possibleStartPositions.Count-1;i++)
 		{
-			float dist = Mathf.Abs(possiableStartPosites[i+1] - possiableStartPosites[i]);
+			float dist = Mathf.Abs(possibleStartPositions[i+1] - possibleStartPositions[i]);
 
 			float distFromAverage = Mathf.Abs(dist - averageDist);
 
@@ -237,25 +230,25 @@ public static class myFunctions
 			}
 		}
 
-		if(possiableStartPosites.Count < 2)
+		if(possibleStartPositions.Count < 2)
 			return ;
 		
-		startPos = possiableStartPosites[minDistIndex];
-		endPos =possiableStartPosites[minDistIndex+1];
+		startPos = possibleStartPositions[minDistIndex];
+		endPos =possibleStartPositions[minDistIndex+1];
 
 		int cycleSum = 0;
 
-		int harfCycle = (int)((endPos - startPos)*0.5f);
+		int halfCycle = (int)((endPos - startPos)*0.5f);
 
-		for(int i =startPos; i < startPos + harfCycle; i++)
+		for(int i =startPos; i < startPos + halfCycle; i++)
 		{
 			cycleSum += origin[i] - t;
 			
 		}
 		if(cycleSum <0)
 		{
-			startPos =  startPos + harfCycle;
-			endPos = endPos + harfCycle;
+			startPos =  startPos + halfCycle;
+			endPos = endPos + halfCycle;
 		}
 
 
@@ -358,7 +351,7 @@ public static class myFunctions
 			{
 				byte data = originData[i * divided + j];
 				accOfRange += data;
-				if(data==0.0f)
+				if(data==0)
 					wrongDataCount++;
 				else
 				{
