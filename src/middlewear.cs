@@ -225,8 +225,8 @@ public class middlewear : Singleton<middlewear> {
     /// <returns></returns>
     private float[] getGraphData(byte[] originData, int startPos, int length,int finalLength, ref float maxVolt, ref float minVolt, float refMaxVolt,float avrData,float calebVolt)
     {
-        float avrVolat = 0f;
-        int minVallue = 0;
+        float avrVolt = 0f;
+        int minValue = 0;
         int maxValue = 255;
 
         // Returns null when the buffer is shorter than the window. A window running past the end
@@ -239,10 +239,10 @@ public class middlewear : Singleton<middlewear> {
         {
             startPos = 0;
         }
-        byte[] downScaled = myFunctions.getDownScaledData(myFunctions.subArray(originData, startPos, length), finalLength, ref avrVolat, ref maxValue, ref minVallue);
+        byte[] downScaled = myFunctions.getDownScaledData(myFunctions.subArray(originData, startPos, length), finalLength, ref avrVolt, ref maxValue, ref minValue);
 
 
-        avrVolat = VirtualDevice.Data2Volt((int)avrData) + calebVolt; // 직류 바이어스를 지나치게 크게 잡는 경향이 있기 때문에 수동으로 평균치 사용
+        avrVolt = VirtualDevice.Data2Volt((int)avrData) + calebVolt; // 직류 바이어스를 지나치게 크게 잡는 경향이 있기 때문에 수동으로 평균치 사용
 
         // Seeded past any real reading so the first sample replaces both.
         minVolt = 9999;
@@ -254,7 +254,7 @@ public class middlewear : Singleton<middlewear> {
         {
             byte data = downScaled[i];
             float volt = VirtualDevice.Data2Volt(data);
-            graphData[i] = volt2RatioOfAC(volt, avrVolat, refMaxVolt);
+            graphData[i] = volt2RatioOfAC(volt, avrVolt, refMaxVolt);
 
 
 
@@ -277,8 +277,8 @@ public class middlewear : Singleton<middlewear> {
         }
         // Max and min are reported relative to the average. For example, volt 1.5 with average 0.5
         // gives 1.0.
-        minVolt = minVolt - avrVolat;
-        maxVolt = maxVolt - avrVolat;
+        minVolt = minVolt - avrVolt;
+        maxVolt = maxVolt - avrVolt;
 
         return graphData;
     }
@@ -295,8 +295,8 @@ public class middlewear : Singleton<middlewear> {
     /// <returns></returns>
     private float[] getGraphDataFromIndex(byte[] originData, int startPos, double ms, int graphLength, ref float maxVolt, ref float minVolt, float refMaxVolt)
     {
-        float avrVolat = 0f;
-        int minVallue = 0;
+        float avrVolt = 0f;
+        int minValue = 0;
         int maxValue = 255;
 
         // Per-channel length is the required bytes divided by the channel count, so 2000 bytes
@@ -311,10 +311,10 @@ public class middlewear : Singleton<middlewear> {
         {
             startPos = 0;
         }
-        byte[] downScaled = myFunctions.getDownScaledData(myFunctions.subArray(originData, startPos, Length), graphLength, ref avrVolat, ref maxValue, ref minVallue);
+        byte[] downScaled = myFunctions.getDownScaledData(myFunctions.subArray(originData, startPos, Length), graphLength, ref avrVolt, ref maxValue, ref minValue);
 
 
-        avrVolat = VirtualDevice.Data2Volt((int)avrVolat);
+        avrVolt = VirtualDevice.Data2Volt((int)avrVolt);
 
         minVolt = 9999;
         maxVolt = -9999;
@@ -325,7 +325,7 @@ public class middlewear : Singleton<middlewear> {
         {
             byte data = downScaled[i];
             float volt = VirtualDevice.Data2Volt(data);
-            graphData[i] = volt2RatioOfAC(volt, avrVolat, refMaxVolt);
+            graphData[i] = volt2RatioOfAC(volt, avrVolt, refMaxVolt);
 
             if ((graphData[i] > 1) &&( i != 0))
             {
@@ -344,8 +344,8 @@ public class middlewear : Singleton<middlewear> {
             }
 
         }
-        minVolt = minVolt - avrVolat;
-        maxVolt = maxVolt - avrVolat;
+        minVolt = minVolt - avrVolt;
+        maxVolt = maxVolt - avrVolt;
 
         return graphData;
     }
@@ -355,14 +355,14 @@ public class middlewear : Singleton<middlewear> {
     /// 전압을 교류 그래프로 변환
     /// </summary>
     /// <param name="volt"></param>
-    /// <param name="avrageVoltage"></param>
-    /// <param name="maxVolatage"></param>
+    /// <param name="averageVoltage"></param>
+    /// <param name="maxVoltage"></param>
     /// <returns></returns>
-    private float volt2RatioOfAC(float volt, float avrageVoltage, float maxVolatage)
+    private float volt2RatioOfAC(float volt, float averageVoltage, float maxVoltage)
     {
-        // The average maps to 0.5 and average ± maxVolatage maps to 1 or 0. For example, max 2 V
+        // The average maps to 0.5 and average ± maxVoltage maps to 1 or 0. For example, max 2 V
         // with volt = average + 1 gives 0.75; anything outside the range is clipped.
-        float result = (volt - avrageVoltage) / (maxVolatage * 2f);
+        float result = (volt - averageVoltage) / (maxVoltage * 2f);
         result = result + 0.5f;
 
         if (result > 1)
@@ -376,7 +376,7 @@ public class middlewear : Singleton<middlewear> {
         return result;
     }
 
-    private float volt2RatiioDC(byte data, float maxVoltage)
+    private float volt2RatioDC(byte data, float maxVoltage)
     {
         // Same mapping, but centered on 0 V instead of the average.
         float result = VirtualDevice.Data2Volt(data) / (maxVoltage*2f);
@@ -489,7 +489,7 @@ public class middlewear : Singleton<middlewear> {
     public float getScaledLiact_ch1()
     {
         // For example, start 0, step 2 and RMS 1.5 give 3.
-        return liact_Start_ch1 + this.rmsVolt_ch1 * liact_Step_ch1; ;
+        return liact_Start_ch1 + this.rmsVolt_ch1 * liact_Step_ch1;
     }
 
     /// <summary>
@@ -498,7 +498,7 @@ public class middlewear : Singleton<middlewear> {
     /// <returns></returns>
     public float getScaledLiact_ch2()
     {
-        return liact_Start_ch2 + this.rmsVolt_ch2 * liact_Step_ch2; ;
+        return liact_Start_ch2 + this.rmsVolt_ch2 * liact_Step_ch2;
     }
 
     /// <summary>
@@ -520,7 +520,7 @@ public class middlewear : Singleton<middlewear> {
     /// <summary>
     /// CH1의 스케일되고 보정된 RMS 반환
     /// </summary>
-    public float getScaledSmootedRmsVolt_ch1()
+    public float getScaledSmoothedRmsVolt_ch1()
     {
         // The mean of the last two RMS values; below ZeroSetting1 it becomes 0 before the linear
         // map.
@@ -536,7 +536,7 @@ public class middlewear : Singleton<middlewear> {
     /// <summary>
     /// CH2의 스케일되고 보정된 RMS 반환
     /// </summary>
-    public float getScaledSmootedRmsVolt_ch2()
+    public float getScaledSmoothedRmsVolt_ch2()
     {
         float val = this.rmsQueue_ch2.getAvr();
         if (val < ZeroSetting2)
@@ -590,20 +590,20 @@ public class middlewear : Singleton<middlewear> {
 
     }
 
-    static double aa = 0.13139;
+    static double rmsVoltPer1000 = 0.13139;
 
     public static double getFunctionedValue(double origin)
     {
-        // The 0.167 terms cancel, so slope = 9000 / (9 * aa), about 7610.9. Origin 0.167 gives
+        // The 0.167 terms cancel, so slope = 9000 / (9 * rmsVoltPer1000), about 7610.9. Origin 0.167 gives
         // 1000, and about 1.3495 gives 10000.
-        double slope = 9000d / (0.167 + 9d * aa - 0.167);
+        double slope = 9000d / (0.167 + 9d * rmsVoltPer1000 - 0.167);
         return slope * (origin - 0.167) + 1000d;
     }
 
     public static double getValue(double origin)
     {
         // Same formula as getFunctionedValue.
-        double slope = 9000d / (0.167 + 9d * aa - 0.167);
+        double slope = 9000d / (0.167 + 9d * rmsVoltPer1000 - 0.167);
         return slope * (origin - 0.167) + 1000d;
     }
 
@@ -612,7 +612,7 @@ public class middlewear : Singleton<middlewear> {
     /// 데이터 강제로 생성. 디버깅용
     /// </summary>
     /// <returns></returns>
-    private byte[] genRandata()
+    private byte[] genRandomData()
     {
         // Even indices get 0–99 and odd ones 100–229, matching the ch1/ch2 interleave.
         byte[] data = new byte[1000000];

@@ -19,7 +19,6 @@ public class panel_currentState : Singleton<panel_currentState> {
 	
 	public bool pause;
 	Vector2 prog_bound = new Vector2(100,200);
-	int count = 0;
 	
 
 	public UILabel labeltest;
@@ -40,8 +39,8 @@ public class panel_currentState : Singleton<panel_currentState> {
 		if(isVoltmode)
 		{
 			
-			int voltValue1 = (int)Singleton<middlewear>.Instance.getScaledSmootedRmsVolt_ch1();
-			int voltValue2 = (int)Singleton<middlewear>.Instance.getScaledSmootedRmsVolt_ch2();
+			int voltValue1 = (int)Singleton<middlewear>.Instance.getScaledSmoothedRmsVolt_ch1();
+			int voltValue2 = (int)Singleton<middlewear>.Instance.getScaledSmoothedRmsVolt_ch2();
 			label_volt1.text = voltValue1 + "";
 		
 			
@@ -54,7 +53,6 @@ public class panel_currentState : Singleton<panel_currentState> {
 			}
 			ratio.text = rat + ":1";
 			
-			int t=0;
 			
 			float curError = (voltValue1 - prog_bound.x)/(prog_bound.y - prog_bound.x);
 		
@@ -141,8 +139,8 @@ public class panel_currentState : Singleton<panel_currentState> {
 			int voltValue1 = (int)Singleton<middlewear>.Instance.getScaledRmsVolt_ch1();
 			int voltValue2 = (int)Singleton<middlewear>.Instance.getScaledRmsVolt_ch2();
 			
-			if(voltValue1 <900) voltValue1 = 00;
-			if(voltValue2 <5) voltValue2 = 00;
+			if(voltValue1 <900) voltValue1 = 0;
+			if(voltValue2 <5) voltValue2 = 0;
 			
 			label_volt1.text = voltValue1 + "";
 			
@@ -156,7 +154,6 @@ public class panel_currentState : Singleton<panel_currentState> {
 			}
 			ratio.text = rat + ":1";
 			
-			int t=0;
 			
 			float curError = (voltValue2 - prog_bound.x)/(prog_bound.y - prog_bound.x);
 			

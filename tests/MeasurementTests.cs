@@ -65,8 +65,8 @@ public class MeasurementTests
                 UnityEngine.PlayerLoop.Frame();
             }
             Assert.Equal(1.536f, m.rmsVolt_ch2, 3);
-            Assert.Equal((0.768f + 1.536f) / 2, m.getScaledSmootedRmsVolt_ch2(), 3);
-            Assert.Equal(middlewear.getFunctionedValue(0), m.getScaledSmootedRmsVolt_ch1(), 1); // ch1 is flat: under ZeroSetting1
+            Assert.Equal((0.768f + 1.536f) / 2, m.getScaledSmoothedRmsVolt_ch2(), 3);
+            Assert.Equal(middlewear.getFunctionedValue(0), m.getScaledSmoothedRmsVolt_ch1(), 1); // ch1 is flat: under ZeroSetting1
         }
     }
 }
