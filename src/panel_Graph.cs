@@ -28,7 +28,6 @@ public class panel_Graph : Singleton<panel_Graph> {
 	public float liact;
 
 	
-	int count = 0;
 
 	public UISlider slider_trigger_ch1;
 	public UISlider slider_trigger_ch2;
@@ -138,10 +137,6 @@ public class panel_Graph : Singleton<panel_Graph> {
 		lowSideVoltage = Singleton<middlewear>.Instance.getScaledRmsVolt_ch2();
 		liact = Singleton<middlewear>.Instance.getScaledLiact_ch1();
 		
-		float ee1 = Singleton<middlewear>.Instance.freq_ch1;
-		float ee2	= Singleton<middlewear>.Instance.freq_ch2;
-		float o1 = Singleton<middlewear>.Instance.rmsVolt_ch1;
-		float o2 = Singleton<middlewear>.Instance.rmsVolt_ch2;
 		
 		float[] vectorLine1 = Singleton<middlewear>.Instance.graphdata_ch1;
 		float[] vectorLine2 = Singleton<middlewear>.Instance.graphdata_ch2;	

@@ -35,14 +35,12 @@ public class panel_adjust : MonoBehaviour {
 	{
 		if(input_Scale_ch1.text.Length == 0) return;  
 		
-		int a = int.Parse(input_Scale_ch1.text);
-		Singleton<middlewear>.Instance.setScaleNow1(a);
+		Singleton<middlewear>.Instance.setScaleNow1(int.Parse(input_Scale_ch1.text));
 		
 	}
 	public void setCh2Scale()
 	{
 		if(input_Scale_ch2.text.Length ==0) return;
-		int a = int.Parse(input_Scale_ch2.text);
-		Singleton<middlewear>.Instance.setScaleNow2(a);
+		Singleton<middlewear>.Instance.setScaleNow2(int.Parse(input_Scale_ch2.text));
 	}
 }
